@@ -112,7 +112,7 @@ namespace Welvidor.SymbolUtils.Creation
             Outline bb = null;
             int length;
             XYZ v1, v2, v3, v4;
-            bb = new Outline(XYZ.Zero, XYZ.Zero);
+            bb = new Outline(origin, origin);
 
             // Each character is taken to be textSize wide and the line textSize high, centred on
             // origin. For textSize 0.01 and "ABCD" the half-width is 0.5*0.01*4 = 0.02 and the
@@ -398,7 +398,7 @@ namespace Welvidor.SymbolUtils.Creation
             Outline bb = null;
             int length;
             XYZ v1, v2, v3, v4;
-            bb = new Outline(XYZ.Zero, XYZ.Zero);
+            bb = new Outline(origin, origin);
         
             // This is the same estimate as the text-note box, moved by getYMoveFactor against
             // upVec. The bottom edge sits at -(f + 0.5*s) and the top edge at +(0.5*s - f), so the
@@ -542,7 +542,7 @@ namespace Welvidor.SymbolUtils.Creation
             Outline bb = null;
             int length;
             XYZ v1, v2, v3, v4;
-            bb = new Outline(XYZ.Zero, XYZ.Zero);
+            bb = new Outline(origin, origin);
 
             // Each character counts as textSize wide and the line as textSize high, centred on
             // origin. Empty text gives a zero-width box.
