@@ -564,7 +564,7 @@ namespace Welvidor.SymbolUtils.Creation
     }
     /// <summary>
     /// This class creates family documents from the .rfa templates in templatePath. Every method
-    /// opens a new document, and the caller owns and closes it.
+    /// opens a new document, and the caller owns and closes each one returned.
     /// </summary>
     internal class CCreate2D
     {
@@ -631,6 +631,9 @@ namespace Welvidor.SymbolUtils.Creation
                     // the call, whatever the outcome.
                     genericDoc.Close(false);
                     doc.Application.WriteJournalComment("CFamilyCreator/Load generic to family doc" + "\n" + ex.ToString(), false);
+                    // Disposing rolls back a started transaction, so the document can be closed.
+                    tr.Dispose();
+                    doc.Close(false);
                     return null;
                 }
 
@@ -736,10 +739,11 @@ namespace Welvidor.SymbolUtils.Creation
                                                        StructuralType.NonStructural);
                 }
                 // Any failure to place the instance rolls back the whole transaction, including
-                // the renames and the parameters added above.
+                // the renames and the parameters added above, and closes the document.
                 if (nR1_SYMBOL == null)
                 {
                     tr.rollBack();
+                    doc.Close(false);
                     return null;
                 }
                     tr.commit();

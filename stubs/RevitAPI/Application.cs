@@ -1,7 +1,9 @@
-// Stands in for Revit's API: the application, which opens the stand-in templates of stubs/templates.
+// Stands in for Revit's API: the application, which opens the stand-in templates of stubs/templates and
+// holds the documents that are open.
 // Such a template is a text file: lines starting with '#' say what it is, every other line is one
 // element, "<class> <name> [<BuiltInParameter> ...]", with the built-in parameters that it carries.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
 
@@ -9,6 +11,10 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class Application
     {
+        /// <summary>
+        /// The documents opened here and not closed yet.
+        /// </summary>
+        public DocumentSet Documents { get; } = new DocumentSet();
         /// <summary>
         /// Opens a template as a new document titled after the file's name, or gives null where
         /// there is no such file. A backslash in the path is a folder separator.
@@ -42,11 +48,23 @@ namespace Autodesk.Revit.ApplicationServices
                 }
                 document.addElement(element);
             }
+            Documents.Items.Add(document);
             return document;
         }
         public void WriteJournalComment(string comment, bool timeStamp)
         {
             Console.Error.WriteLine(comment);
+        }
+    }
+    /// <summary>
+    /// The documents that an application holds open.
+    /// </summary>
+    public class DocumentSet
+    {
+        internal List<Document> Items { get; } = new List<Document>();
+        public bool IsEmpty
+        {
+            get { return Items.Count == 0; }
         }
     }
 }

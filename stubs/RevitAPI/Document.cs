@@ -33,10 +33,12 @@ namespace Autodesk.Revit.DB
             return m_elements.Find(e => e.Id.IntegerValue == id.IntegerValue);
         }
         /// <summary>
-        /// Nothing is saved or held open here, so closing has nothing to release.
+        /// Nothing is saved here: closing only releases the document from its application's open
+        /// documents.
         /// </summary>
         public void Close(bool saveModified)
         {
+            Application.Documents.Items.Remove(this);
         }
         /// <summary>
         /// Loads this document as a family into the target: a family named after this document's

@@ -69,10 +69,12 @@ namespace Welvidor.SymbolUtils.Tests
         }
 
         [Fact]
-        public void static2DWithoutASketchPlaneGivesNull()
+        public void static2DWithoutASketchPlaneGivesNullAndClosesItsDocument()
         {
-            CCreate2D creator = creatorWith("Static2DTemp.rfa");
-            Assert.Null(creator.newStatic2D(m_creator.newGeneric2D(), "Pump"));
+            creatorWith("Static2DTemp.rfa");
+            Application app = new Application();
+            Assert.Null(new CCreate2D(app, m_folder).newStatic2D(m_creator.newGeneric2D(), "Pump"));
+            Assert.True(app.Documents.IsEmpty);
         }
 
         [Fact]
