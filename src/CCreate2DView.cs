@@ -58,48 +58,42 @@ namespace Welvidor.SymbolUtils.Creation
         {
             get
             {
-                XYZ value = m_origin;
-                return value;
+                return m_origin;
             }
         }
         public XYZ baseVec
         {
             get
             {
-                XYZ value = m_baseVec;
-                return value;
+                return m_baseVec;
             }
         }
         public XYZ upVec
         {
             get
             {
-                XYZ value = m_upVec;
-                return value;
+                return m_upVec;
             }
         }
         public double textSize
         {
             get
             {
-                double value = m_textSize;
-                return value;
+                return m_textSize;
             }
         }
         public textAlignmentFlag textAlignFlag
         {
             get
             {
-                textAlignmentFlag value = m_txtAlignFlag;
-                return value;
+                return m_txtAlignFlag;
             }
         }
         public string text
         {
             get
             {
-                string value = m_text;
-                return value;
+                return m_text;
             }
         }
         /// <summary>
@@ -213,64 +207,56 @@ namespace Welvidor.SymbolUtils.Creation
         {
             get
             {
-                XYZ value = m_origin;
-                return value;
+                return m_origin;
             }
         }
         public XYZ baseVec
         {
             get
             {
-                XYZ value = m_baseVec;
-                return value;
+                return m_baseVec;
             }
         }
         public XYZ upVec
         {
             get
             {
-                XYZ value = m_upVec;
-                return value;
+                return m_upVec;
             }
         }
         public double textSize
         {
             get
             {
-                double value = m_textSize;
-                return value;
+                return m_textSize;
             }
         }
         public textAlignmentFlag textAlignFlag
         {
             get
             {
-                textAlignmentFlag value = m_txtAlignFlag;
-                return value;
+                return m_txtAlignFlag;
             }
         }
         public string text
         {
             get
             {
-                string value = m_text;
-                return value;
+                return m_text;
             }
         }
         public string tag
         {
             get
             {
-                string value = m_tag;
-                return value;
+                return m_tag;
             }
         }
         public DataType dataType
         {
             get
             {
-                DataType value = m_dType;
-                return value;
+                return m_dType;
             }
         }
         /// <summary>
@@ -376,16 +362,14 @@ namespace Welvidor.SymbolUtils.Creation
         {
             get
             {
-                BuiltInParameterGroup value = m_tagParamGroup;
-                return value;
+                return m_tagParamGroup;
             }
         }
         public bool tagParamIsInstance
         {
             get
             {
-                bool value = m_tagParamIsIntsance;
-                return value;
+                return m_tagParamIsIntsance;
             }
         }
         /// <summary>
@@ -472,64 +456,56 @@ namespace Welvidor.SymbolUtils.Creation
         {
             get
             {
-                XYZ value = m_origin;
-                return value;
+                return m_origin;
             }
         }
         public XYZ baseVec
         {
             get
             {
-                XYZ value = m_baseVec;
-                return value;
+                return m_baseVec;
             }
         }
         public XYZ upVec
         {
             get
             {
-                XYZ value = m_upVec;
-                return value;
+                return m_upVec;
             }
         }
         public double textSize
         {
             get
             {
-                double value = m_textSize;
-                return value;
+                return m_textSize;
             }
         }
         public textAlignmentFlag textAlignFlag
         {
             get
             {
-                textAlignmentFlag value = m_txtAlignFlag;
-                return value;
+                return m_txtAlignFlag;
             }
         }
         public string text
         {
             get
             {
-                string value = m_text;
-                return value;
+                return m_text;
             }
         }
         public string tag
         {
             get
             {
-                string value = m_tag;
-                return value;
+                return m_tag;
             }
         }
         public DataType dataType
         {
             get
             {
-                DataType value = m_dType;
-                return value;
+                return m_dType;
             }
         }
         /// <summary>
@@ -699,13 +675,12 @@ namespace Welvidor.SymbolUtils.Creation
                         continue;
                     }
                     genericTagFamPar = doc.FamilyManager.AddParameter(inputPara.Definition.Name, parGroup, parType, false);
-                    Parameter tempPar = inputPara;
-                    if (genericTagFamPar != null && tempPar != null)
+                    if (genericTagFamPar != null && inputPara != null)
                     {
                         // The family value is seeded from the symbol's current text before the two
                         // are linked, so the existing tag text is kept.
                         doc.FamilyManager.Set(genericTagFamPar, inputPara.AsString());
-                        doc.FamilyManager.AssociateElementParameterToFamilyParameter(tempPar, genericTagFamPar);
+                        doc.FamilyManager.AssociateElementParameterToFamilyParameter(inputPara, genericTagFamPar);
                     }
                     // Each text tag also gets a Yes/No switch named "<tag> Visibility". It is
                     // linked only when the symbol has a parameter of exactly that name.
