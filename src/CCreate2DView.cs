@@ -146,7 +146,7 @@ namespace Welvidor.SymbolUtils.Creation
         private string m_tag;
         private DataType m_dType;
         private BuiltInParameterGroup m_tagParamGroup;
-        private bool m_tagParamIsIntsance;
+        private bool m_tagParamIsInstance;
 
         /// <summary>
         /// With this constructor the alignments, the parameter group and the instance flag keep
@@ -201,7 +201,7 @@ namespace Welvidor.SymbolUtils.Creation
             m_dType = dType;
 
             m_tagParamGroup = tagParamGroup;
-            m_tagParamIsIntsance = tagParamIsInstance;
+            m_tagParamIsInstance = tagParamIsInstance;
         }
         public XYZ origin
         {
@@ -369,7 +369,7 @@ namespace Welvidor.SymbolUtils.Creation
         {
             get
             {
-                return m_tagParamIsIntsance;
+                return m_tagParamIsInstance;
             }
         }
         /// <summary>
@@ -580,7 +580,7 @@ namespace Welvidor.SymbolUtils.Creation
             CTransaction tr;
             Document doc = null;
             tr = null;
-            Family doc1RvtFam = null;
+            Family genericFamily = null;
 
             doc = m_revitApp.OpenDocumentFile(m_templatePath + @"\Static2DTemp.rfa");
             tr = new CTransaction(doc, "Temp Document");
@@ -593,9 +593,9 @@ namespace Welvidor.SymbolUtils.Creation
                     famOpt = new AutomaticFamilyLoadOptions();
                     // LoadFamily runs before the transaction starts, so the load is not part of
                     // it.
-                    doc1RvtFam = genericDoc.LoadFamily(doc, famOpt);
+                    genericFamily = genericDoc.LoadFamily(doc, famOpt);
                     tr.start();
-                    doc1RvtFam.Name = "StaticGenaricUSRSymbol";
+                    genericFamily.Name = "StaticGenaricUSRSymbol";
                     if (famOpt is IDisposable)
                     {
                         (famOpt as IDisposable).Dispose();
@@ -614,43 +614,43 @@ namespace Welvidor.SymbolUtils.Creation
                 }
 
                 genericDoc.Close(false);
-                if (doc1RvtFam == null)
+                if (genericFamily == null)
                 {
                     tr.rollBack();
                     return null;
                 }
 
                 #region set flags
-                Parameter hostedFlag1, hostedFlag2;
+                Parameter hostParamFlag, hostingBehaviorFlag;
                 // These hosting flags must be set before the symbol is placed, because
                 // NewFamilyInstance below needs a hosted family to take the host element.
-                hostedFlag2 = doc1RvtFam.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
-                hostedFlag2.Set(1);
-                hostedFlag1 = doc1RvtFam.get_Parameter(BuiltInParameter.SYMBOL_HOST_PARAM);
-                hostedFlag1.Set(0);
+                hostingBehaviorFlag = genericFamily.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
+                hostingBehaviorFlag.Set(1);
+                hostParamFlag = genericFamily.get_Parameter(BuiltInParameter.SYMBOL_HOST_PARAM);
+                hostParamFlag.Set(0);
                 #endregion
-                FamilySymbol sym1RvtFamSym = null;
+                FamilySymbol genericSymbol = null;
 
                 #region set symbol name
                 // The last non-null symbol wins. When the family has only one type, that type is
                 // the one used.
-                foreach (FamilySymbol tmpSym in doc1RvtFam.Symbols())
+                foreach (FamilySymbol tmpSym in genericFamily.Symbols())
                 {
                     if (tmpSym != null)
                     {
-                        sym1RvtFamSym = tmpSym;
+                        genericSymbol = tmpSym;
                     }
                 }
                 // Family and symbol both get the same name with the suffix "_0".
-                doc1RvtFam.Name = syName + "_0";
-                sym1RvtFamSym.Name = syName + "_0";
+                genericFamily.Name = syName + "_0";
+                genericSymbol.Name = syName + "_0";
                 #endregion
                 #region add tags
                 // Only tags that map to text get a family parameter. Numeric, label and unknown
                 // tags are skipped. AddParameter with false makes each one a type parameter. A
                 // name that already exists in the family makes AddParameter throw, which escapes
                 // this method.
-                foreach (Parameter inputPara in sym1RvtFamSym.Parameters)
+                foreach (Parameter inputPara in genericSymbol.Parameters)
                 {
                     FamilyParameter genericTagFamPar = null;
                     Autodesk.Revit.DB.ParameterType parType = Autodesk.Revit.DB.ParameterType.Invalid;
@@ -688,7 +688,7 @@ namespace Welvidor.SymbolUtils.Creation
                                                                        BuiltInParameterGroup.PG_GENERAL,
                                                                        ParameterType.YesNo,
                                                                        false);
-                    Parameter visParTemplate = sym1RvtFamSym.LookupParameter(inputPara.Definition.Name + " Visibility");
+                    Parameter visParTemplate = genericSymbol.LookupParameter(inputPara.Definition.Name + " Visibility");
                     if (visParTemplate != null && visPar != null)
                     {
                         doc.FamilyManager.AssociateElementParameterToFamilyParameter(visParTemplate, visPar);
@@ -705,17 +705,17 @@ namespace Welvidor.SymbolUtils.Creation
                 // The instance and the sketch planes are both placed on this same host element
                 // from the template.
                 hostedElement = csup.getHostedElement(doc);
-                FamilyInstance nR1_SYMBOL = null;
-                if (hostedElement != null && sym1RvtFamSym != null)
+                FamilyInstance symbolInstance = null;
+                if (hostedElement != null && genericSymbol != null)
                 {
-                    nR1_SYMBOL = doc.NewFamilyInstance(startPoint, 
-                                                       sym1RvtFamSym,
-                                                       hostedElement,
-                                                       StructuralType.NonStructural);
+                    symbolInstance = doc.NewFamilyInstance(startPoint, 
+                                                           genericSymbol,
+                                                           hostedElement,
+                                                           StructuralType.NonStructural);
                 }
                 // Any failure to place the instance rolls back the whole transaction, including
                 // the renames and the parameters added above, and closes the document.
-                if (nR1_SYMBOL == null)
+                if (symbolInstance == null)
                 {
                     tr.rollBack();
                     doc.Close(false);
@@ -769,11 +769,11 @@ namespace Welvidor.SymbolUtils.Creation
             if (doc != null)
             {
                 IList<Autodesk.Revit.DB.Element> elements = Welvidor.RevitCommonUtils.CElementIter.findElements(doc, typeof(ViewPlan));
-                Autodesk.Revit.DB.View viewSheet = null;
+                Autodesk.Revit.DB.View viewPlan = null;
                 foreach (Autodesk.Revit.DB.Element element in elements)
                 {
-                    viewSheet = (Autodesk.Revit.DB.View)element;
-                    setSketchPlane(viewSheet);
+                    viewPlan = (Autodesk.Revit.DB.View)element;
+                    setSketchPlane(viewPlan);
                 }
                 return doc;
             }
