@@ -697,7 +697,7 @@ namespace Welvidor.SymbolUtils.Creation
                 #endregion
                 #region create instance
                 //Nur der Punkt (0,0,0) wird zum verorten benutzt.
-                XYZ startPoint = new XYZ(0, 0, 0);
+                XYZ startPoint = XYZ.Zero;
                 
 
                 Autodesk.Revit.DB.Element hostedElement = null;
